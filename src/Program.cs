@@ -18,6 +18,7 @@ namespace VDA4905_2HTML
         #region methods
         public static void Main(string[] args)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             try
             {
                 // do we have arguments? (filename, or string)
