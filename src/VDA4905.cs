@@ -387,7 +387,7 @@ namespace VDA4905_2HTML {
           sHtml += "<TR>";
           sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\"><B>Sachnummer Kunde</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sPartnumberCustomer) + "</TD>";
           sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\"><B>Sachnummer Lieferant</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sPartnumberSupplier) + "</TD>";
-          sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\"><B>aErgänzende Sachnummer</B><BR>" + Tools.getHtml(((VDA4905_515)alm515[0]).sCompletingArticlecode) + "</TD>";
+          sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\"><B>Ergänzende Sachnummer</B><BR>" + Tools.getHtml(((VDA4905_515)alm515[0]).sCompletingArticlecode) + "</TD>";
 
           sHtml += "</TR>";
 

@@ -61,9 +61,7 @@ namespace VDA4905_2HTML
 			{
 				dtLastRecordedDeliverynoteDate = Tools.toDate(sData.Substring(19, 6));
 			}
-			// The quantity field ends at offset 34 and the cumulative figure starts at offset 37,
-			// so characters 34 to 36 are never read.
-			dLastRecordedQuantity = Tools.toDecimal(sData.Substring(25, 9).Trim());
+			dLastRecordedQuantity = Tools.toDecimal(sData.Substring(25, 12).Trim());
 			iCumulativeFigureReceipt = Tools.toInt(sData.Substring(37, 10));
 			// Call-off dates stay raw strings, not DateTime, so a non-date value in this field
 			// survives parsing.
