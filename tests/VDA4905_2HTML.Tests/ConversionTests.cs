@@ -8,9 +8,9 @@ namespace VDA4905_2HTML.Tests
     {
         // The sample's records: 0 = 511, 1 = 512, 2 = 513, 3 = 514, 4 = 515, 5 = 517, 6 = 518,
         // 7 = second 512, 8 = its 513, 9 = 519.
-        private static String Records(params int[] indices)
+        private static String Records(String indices)
         {
-            return String.Concat(indices.Select(i => JobTests.Sample.Substring(i * 128, 128)));
+            return String.Concat(indices.Split(',').Select(i => JobTests.Sample.Substring(int.Parse(i) * 128, 128)));
         }
 
         private static String[] Schedules()
@@ -32,7 +32,7 @@ namespace VDA4905_2HTML.Tests
         [InlineData(9, "0,1,2,6,5,9", "")]
         public void ChecksSetTheirErrorStatus(int status, String indices, String tail)
         {
-            VDA4905 vda = new VDA4905(Records(indices.Split(',').Select(int.Parse).ToArray()) + tail);
+            VDA4905 vda = new VDA4905(Records(indices) + tail);
             Assert.Equal(status, vda.iConversionStatus);
             Assert.NotEqual("", vda.sConversionError);
             Assert.DoesNotContain("<TD", vda.sHtml);
