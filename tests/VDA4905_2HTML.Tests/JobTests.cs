@@ -11,7 +11,8 @@ namespace VDA4905_2HTML.Tests
     /// </summary>
     public class JobTests
     {
-        internal static readonly String Sample = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "lieferabruf.vda"));
+        private static readonly String SamplePath = Path.Combine(AppContext.BaseDirectory, "lieferabruf.vda");
+        internal static readonly String Sample = File.ReadAllText(SamplePath);
 
         private static String Run(params String[] args)
         {
@@ -60,7 +61,7 @@ namespace VDA4905_2HTML.Tests
             String outFile = TempFile();
             try
             {
-                Assert.Equal("", Run("-IF=" + Path.Combine(AppContext.BaseDirectory, "lieferabruf.vda"), "-OF=" + outFile));
+                Assert.Equal("", Run("-IF=" + SamplePath, "-OF=" + outFile));
                 Assert.Equal(Program.doConversion(Sample), File.ReadAllText(outFile));
             }
             finally
