@@ -89,12 +89,10 @@ namespace VDA4905_2HTML
                         while (!sr.EndOfStream)
                         {
                             int iRead = sr.ReadBlock(cBuffer, 0, 1);
-                            // Round-trips the char through code page 37, so any char it cannot map
-                            // comes out as its replacement character, even when the file was not
-                            // read as EBCDIC.
-                            String s = sEncoding.GetString(sEncoding.GetBytes(cBuffer));
+                            String s = new String(cBuffer, 0, iRead);
                             iMessage += s;
                         }
+                        sr.Close();
 
                     }
                     else if (textMessage != null)

@@ -91,7 +91,7 @@ namespace VDA4905_2HTML
                 return "&nbsp;";
 
             if (s == "")
-                return "&nbsp";
+                return "&nbsp;";
             else
                 return s;
         }

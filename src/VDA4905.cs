@@ -247,6 +247,13 @@ namespace VDA4905_2HTML {
               break;
             }   // ------- case "518" end
 
+            case "519": 
+            {
+              iConversionStatus = 10;
+              sConversionError = "Wrong follow up segement. Expected was no segment after 519. Found was:"+sBuf2;
+              break;
+            }   // ------- case "519" end
+
           }
         }
       } else {
