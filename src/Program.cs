@@ -89,8 +89,7 @@ namespace VDA4905_2HTML
                         while (!sr.EndOfStream)
                         {
                             int iRead = sr.ReadBlock(cBuffer, 0, 1);
-                            String s = new String(cBuffer, 0, iRead);
-                            iMessage += s;
+                            iMessage += new String(cBuffer, 0, iRead);
                         }
                         sr.Close();
 

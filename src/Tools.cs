@@ -16,7 +16,7 @@ namespace VDA4905_2HTML
             {
                 // Two-digit years follow the culture calendar's century window, so a value like
                 // 091231 parses as 2009-12-31.
-                DateTime d = DateTime.ParseExact(DateText, "yyMMdd", CultureInfo.InvariantCulture);
+                DateTime.ParseExact(DateText, "yyMMdd", CultureInfo.InvariantCulture);
                 return true;
             }
             catch
@@ -34,7 +34,7 @@ namespace VDA4905_2HTML
         {
             try
             {
-                DateTime d = DateTime.ParseExact(DateText, "yyyyMMdd", CultureInfo.InvariantCulture);
+                DateTime.ParseExact(DateText, "yyyyMMdd", CultureInfo.InvariantCulture);
                 return true;
             }
             catch
@@ -58,8 +58,7 @@ namespace VDA4905_2HTML
             {
                 // Parses with the current culture, so the decimal separator depends on the
                 // machine's settings.
-                decimal d = Convert.ToDecimal(DecimalText);
-                return d;
+                return Convert.ToDecimal(DecimalText);
             }
             catch
             {
@@ -74,8 +73,7 @@ namespace VDA4905_2HTML
         {
             try
             {
-                int d = Convert.ToInt32(IntText);
-                return d;
+                return Convert.ToInt32(IntText);
             }
             catch
             {
