@@ -1,8 +1,6 @@
 using System;
 
 using System.Collections;
-using System.Data;
-using System.Collections.Generic;
 
 namespace VDA4905_2HTML {
   /// <summary>
@@ -14,10 +12,6 @@ namespace VDA4905_2HTML {
     public String sHtml = "<HTML><HEAD><meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" /></HEAD><BODY><TABLE BORDER=\"1\" WIDTH=\"100%\"><TR>";
     private ArrayList alElements = new ArrayList();
     private ArrayList alData = new ArrayList();
-    private DataTable dteSalesTable = new DataTable();
-    private DataTable dteSalesTrans = new DataTable();
-    private DataTable dtPackagingNote = new DataTable();
-    private DataTable dtEDeliveryTbl = new DataTable();
 
     private bool bAllRemainingFieldsArePeriodicCallOffFields = false;
 
@@ -262,8 +256,6 @@ namespace VDA4905_2HTML {
       }
 
       if(iConversionStatus == 0 ) {
-      VDA4905_519 sa519 = (VDA4905_519)alData[alData.Count - 1];
-      if (iConversionStatus == 0) {
 
       ArrayList alSingleOrder = new ArrayList();
       int iSegCnt = 0;
@@ -299,7 +291,6 @@ namespace VDA4905_2HTML {
           }
       }
       }
-      }
     sHtml += "</TR></TABLE></BODY></HTML>";
     }
 
@@ -318,31 +309,31 @@ namespace VDA4905_2HTML {
       {
           if (alSingleOrder[i] is VDA4905_511)
           {
-              alm511.Add((VDA4905_511)alSingleOrder[i]);
+              alm511.Add(alSingleOrder[i]);
           }
           if (alSingleOrder[i] is VDA4905_512)
           {
-              alm512.Add((VDA4905_512)alSingleOrder[i]);
+              alm512.Add(alSingleOrder[i]);
           }
           if (alSingleOrder[i] is VDA4905_513)
           {
-              alm513.Add((VDA4905_513)alSingleOrder[i]);
+              alm513.Add(alSingleOrder[i]);
           }
           if (alSingleOrder[i] is VDA4905_514)
           {
-              alm514.Add((VDA4905_514)alSingleOrder[i]);
+              alm514.Add(alSingleOrder[i]);
           }
           if (alSingleOrder[i] is VDA4905_515)
           {
-              alm515.Add((VDA4905_515)alSingleOrder[i]);
+              alm515.Add(alSingleOrder[i]);
           }
           if (alSingleOrder[i] is VDA4905_517)
           {
-              alm517.Add((VDA4905_517)alSingleOrder[i]);
+              alm517.Add(alSingleOrder[i]);
           }
           if (alSingleOrder[i] is VDA4905_518)
           {
-              alm518.Add((VDA4905_518)alSingleOrder[i]);
+              alm518.Add(alSingleOrder[i]);
           }
       }
 
@@ -360,10 +351,10 @@ namespace VDA4905_2HTML {
       sHtml += "</TR>";
 
       sHtml += "<TR>";
-      sHtml += "<TD WIDTH=\"20%\"><B>Lieferabruf</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sDeliveryCallOffNumberNew.ToString()) + "</TD>";
+      sHtml += "<TD WIDTH=\"20%\"><B>Lieferabruf</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sDeliveryCallOffNumberNew) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"><B>vom</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).dtDeliveryCallOffDateNew.ToString("dd.MM.yyyy")) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\" HALIGN=\"CENTER\" VALIGN=\"CENTER\" ALIGN=\"CENTER\"><B>ersetzt</B></TD>";
-      sHtml += "<TD WIDTH=\"20%\"><B>Lieferabruf</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sDeliveryCallOffNumberOld.ToString()) + "</TD>";
+      sHtml += "<TD WIDTH=\"20%\"><B>Lieferabruf</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sDeliveryCallOffNumberOld) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"><B>vom</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).dtDeliveryCallOffDateOld.ToString("dd.MM.yyyy")) + "</TD>";
 
 
@@ -455,7 +446,7 @@ namespace VDA4905_2HTML {
           sHtml += "<TR><TD WIDTH=\"33%\"><B>Packmittel Kunde</B><BR></TD><TD WIDTH=\"33%\"><B>Packmittel Lieferant</B><BR></TD><TD WIDTH=\"33%\"><B>Füllmenge</B><BR></TD></TR>";
           for (int i = 0; i < alm517.Count; i++)
           {
-              sHtml += "<TR><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackageTypeCustomer.ToString()) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackagetypeSupplier.ToString()) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).iFillQty.ToString()) + "</TD></TR>";
+              sHtml += "<TR><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackageTypeCustomer) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackagetypeSupplier) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).iFillQty.ToString()) + "</TD></TR>";
           }
           sHtml += "</TABLE></TD></TR>";
           sHtml += "</TR>";
@@ -468,7 +459,7 @@ namespace VDA4905_2HTML {
           sHtml += "<TR><TD WIDTH=\"33%\"><B>Text 1</B><BR></TD><TD WIDTH=\"33%\"><B>Text 2</B><BR></TD><TD WIDTH=\"33%\"><B>Text 3</B><BR></TD></TR>";
           for (int i = 0; i < alm518.Count; i++)
           {
-              sHtml += "<TR><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_518)alm518[i]).sTxt1.ToString()) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_518)alm518[i]).sTxt2.ToString()) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_518)alm518[i]).sTxt3.ToString()) + "</TD></TR>";
+              sHtml += "<TR><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_518)alm518[i]).sTxt1) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_518)alm518[i]).sTxt2) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_518)alm518[i]).sTxt3) + "</TD></TR>";
           }
           sHtml += "</TABLE></TD></TR>";
           sHtml += "</TR>";
