@@ -62,7 +62,7 @@ namespace VDA4905_2HTML
                         }
                     }
                     // read inputfile or textMessage
-                    String iMessage = "";
+                    String sMessage = "";
                     // read input from file if any
                     if (inFile.Length > 0)
                     {
@@ -70,7 +70,7 @@ namespace VDA4905_2HTML
                         StreamReader sr;
 
                         // read file as EBCDIC or normal
-                        Encoding sEncoding=Encoding.GetEncoding(37);
+                        Encoding ebcdicEncoding=Encoding.GetEncoding(37);
                         // Without -EBCDIC the reader uses its default encoding, detecting a byte
                         // order mark if present.
                         if (!convertFromEBCDIC)
@@ -79,7 +79,7 @@ namespace VDA4905_2HTML
                         }
                         else
                         {
-                            sr = new System.IO.StreamReader(inFile, sEncoding);
+                            sr = new System.IO.StreamReader(inFile, ebcdicEncoding);
                         }
 
                         // perform reading
@@ -89,7 +89,7 @@ namespace VDA4905_2HTML
                         while (!sr.EndOfStream)
                         {
                             int iRead = sr.ReadBlock(cBuffer, 0, 1);
-                            iMessage += new String(cBuffer, 0, iRead);
+                            sMessage += new String(cBuffer, 0, iRead);
                         }
                         sr.Close();
 
@@ -97,7 +97,7 @@ namespace VDA4905_2HTML
                     else if (textMessage != null)
                     {
                         // use message text from command line
-                        iMessage = textMessage;
+                        sMessage = textMessage;
                     }
 
                     // display version info
@@ -108,10 +108,10 @@ namespace VDA4905_2HTML
                     }
 
                     // check if VDA4905
-                    if (iMessage.StartsWith("511"))
+                    if (sMessage.StartsWith("511"))
                     {
                         // do Conversion
-                        String rMessage=doConversion(iMessage);
+                        String rMessage=doConversion(sMessage);
                         // Without -OF the HTML goes to the console.
                         if (outFile.Length > 0)
                         {

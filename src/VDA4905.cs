@@ -362,7 +362,7 @@ namespace VDA4905_2HTML {
 
       sHtml += "<TR>";
       sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\"><B>Werk</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sCustomerPlantCode) + "</TD>";
-      sHtml += "<TD WIDTH=\"20%\"  ><B>Abladestelle</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sDocGate) + "</TD>";
+      sHtml += "<TD WIDTH=\"20%\"  ><B>Abladestelle</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sUnloadingPoint) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"  ><B>Lager</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sStockLocations) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"  ><B>Verwendungsschlüssel</B><BR>" + Tools.getHtml(Tools.requirementKey2Text( ((VDA4905_512)alm512[0]).sRequirementCode)) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"  ><B>Kontierungsschlüssel</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sAccountKey) + "</TD>";
@@ -373,8 +373,8 @@ namespace VDA4905_2HTML {
       sHtml += "<TR>";
       sHtml += "<TD WIDTH=\"20%\"  COLSPAN=\"2\"><B>Bestellnummer</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sOrderNumber) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"  ><B>Zeichen Kunde</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sCustomerClerk) + "</TD>";
-      sHtml += "<TD WIDTH=\"20%\"  ><B>Anlieferintervall</B><BR>" + Tools.getHtml(Tools.interval2Text(((VDA4905_512)alm512[0]).sDeliveryFrequence)) + "</TD>";
-      sHtml += "<TD WIDTH=\"20%\"  ><B>Fertigungsfreigabe</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sManufactureingRelease) + "</TD>";
+      sHtml += "<TD WIDTH=\"20%\"  ><B>Anlieferintervall</B><BR>" + Tools.getHtml(Tools.interval2Text(((VDA4905_512)alm512[0]).sDeliveryFrequency)) + "</TD>";
+      sHtml += "<TD WIDTH=\"20%\"  ><B>Fertigungsfreigabe</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sManufacturingRelease) + "</TD>";
       sHtml += "<TD WIDTH=\"20%\"  ><B>Materialfreigabe</B><BR>" + Tools.getHtml(((VDA4905_512)alm512[0]).sMaterialRelease) + "</TD>";
 
 
@@ -419,22 +419,22 @@ namespace VDA4905_2HTML {
 
       sHtml += "<TR><TD WIDTH=\"20%\" COLSPAN=\"3\"><TABLE BORDER=\"2\" WIDTH=\"100%\"><TR><TD COLSPAN=\"3\" ALIGN=\"CENTER\"><B>Abrufdaten</B><BR></TD></TR><TR><TD WIDTH=\"45%\"><B>Datum</B><BR></TD><TD WIDTH=\"45%\"><B>Menge</B><BR></TD><TD WIDTH=\"45%\"><B>Einh.</B><BR></TD></TR>";
 
-      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate1 , ((VDA4905_513)alm513[0]).iCallOffQuantity1 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate2 , ((VDA4905_513)alm513[0]).iCallOffQuantity2 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate3 , ((VDA4905_513)alm513[0]).iCallOffQuantity3 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate4 , ((VDA4905_513)alm513[0]).iCallOffQuantity4 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate5 , ((VDA4905_513)alm513[0]).iCallOffQuantity5 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate1 , ((VDA4905_513)alm513[0]).iCallOffQuantity1 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate2 , ((VDA4905_513)alm513[0]).iCallOffQuantity2 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate3 , ((VDA4905_513)alm513[0]).iCallOffQuantity3 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate4 , ((VDA4905_513)alm513[0]).iCallOffQuantity4 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+      sHtml += createPosition(((VDA4905_513)alm513[0]).sCallOffDate5 , ((VDA4905_513)alm513[0]).iCallOffQuantity5 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
 
       // fortsatz saetze 514
       for(int i=0; i<alm514.Count; i++) {
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate6 , ((VDA4905_514)alm514[i]).iCallOffQuantity6 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate7 , ((VDA4905_514)alm514[i]).iCallOffQuantity7 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate8 , ((VDA4905_514)alm514[i]).iCallOffQuantity8 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate9 , ((VDA4905_514)alm514[i]).iCallOffQuantity9 , ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate10, ((VDA4905_514)alm514[i]).iCallOffQuantity10, ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate11, ((VDA4905_514)alm514[i]).iCallOffQuantity11, ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate12, ((VDA4905_514)alm514[i]).iCallOffQuantity12, ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
-        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate13, ((VDA4905_514)alm514[i]).iCallOffQuantity13, ((VDA4905_512)alm512[0]).sQuantityOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate6 , ((VDA4905_514)alm514[i]).iCallOffQuantity6 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate7 , ((VDA4905_514)alm514[i]).iCallOffQuantity7 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate8 , ((VDA4905_514)alm514[i]).iCallOffQuantity8 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate9 , ((VDA4905_514)alm514[i]).iCallOffQuantity9 , ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate10, ((VDA4905_514)alm514[i]).iCallOffQuantity10, ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate11, ((VDA4905_514)alm514[i]).iCallOffQuantity11, ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate12, ((VDA4905_514)alm514[i]).iCallOffQuantity12, ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
+        sHtml += createPosition(((VDA4905_514)alm514[i]).sCallOffDate13, ((VDA4905_514)alm514[i]).iCallOffQuantity13, ((VDA4905_512)alm512[0]).sUnitOfMeasure, ref bAllRemainingFieldsArePeriodicCallOffFields);
       }
 
       sHtml += "</TABLE ></TD></TR>";
@@ -446,7 +446,7 @@ namespace VDA4905_2HTML {
           sHtml += "<TR><TD WIDTH=\"33%\"><B>Packmittel Kunde</B><BR></TD><TD WIDTH=\"33%\"><B>Packmittel Lieferant</B><BR></TD><TD WIDTH=\"33%\"><B>Füllmenge</B><BR></TD></TR>";
           for (int i = 0; i < alm517.Count; i++)
           {
-              sHtml += "<TR><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackageTypeCustomer) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackagetypeSupplier) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).iFillQty.ToString()) + "</TD></TR>";
+              sHtml += "<TR><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackageTypeCustomer) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).sPackageTypeSupplier) + "</TD><TD WIDTH=\"33%\">" + Tools.getHtml(((VDA4905_517)alm517[i]).iFillQty.ToString()) + "</TD></TR>";
           }
           sHtml += "</TABLE></TD></TR>";
           sHtml += "</TR>";
@@ -467,37 +467,37 @@ namespace VDA4905_2HTML {
     }
 
 
-    private String createPosition(String dt, int qty, String stockUnit, ref  bool remainigFieldsArePeriodicCallOffFilds) {
+    private String createPosition(String sCallOffDate, int qty, String stockUnit, ref  bool remainingFieldsArePeriodicCallOffFields) {
       String sDate="";
-      if(dt.Equals("000000") || dt.Trim().Equals("")) {
+      if(sCallOffDate.Equals("000000") || sCallOffDate.Trim().Equals("")) {
         return "";
       }
-      if(!remainigFieldsArePeriodicCallOffFilds) {
-        if(dt.Equals("222222"))  {
+      if(!remainingFieldsArePeriodicCallOffFields) {
+        if(sCallOffDate.Equals("222222"))  {
            sDate = "Kein Bedarf";            
-        } else if(dt.Equals("333333"))  {
+        } else if(sCallOffDate.Equals("333333"))  {
            sDate = "Rückstand";            
-        } else if(dt.Equals("444444"))  {
+        } else if(sCallOffDate.Equals("444444"))  {
            sDate = "Sofortbedarf";            
-        } else if(dt.Equals("555555"))  {
-           remainigFieldsArePeriodicCallOffFilds = true;
+        } else if(sCallOffDate.Equals("555555"))  {
+           remainingFieldsArePeriodicCallOffFields = true;
            return "";            
-        } else if(dt.Equals("999999"))  {
+        } else if(sCallOffDate.Equals("999999"))  {
            sDate = "Rest";            
         } else {
-          sDate=dt.Substring(4,2)+"."+dt.Substring(2,2)+"."+dt.Substring(0,2);
+          sDate=sCallOffDate.Substring(4,2)+"."+sCallOffDate.Substring(2,2)+"."+sCallOffDate.Substring(0,2);
         }
         
       } else {
         //  mehreren Regelabrufe (Dauerabrufe)
-        if(dt.Equals("999999"))  {
+        if(sCallOffDate.Equals("999999"))  {
            sDate = "Rest";            
-        } else if(dt.Substring(2,2).Equals("00"))  {
-           sDate = "Woche "+dt.Substring(4,2)+"/"+dt.Substring(0,2);            
-        } else if(dt.Substring(4,2).Equals("00"))  {
-           sDate = "Monat "+dt.Substring(2,2)+"/"+dt.Substring(0,2);            
+        } else if(sCallOffDate.Substring(2,2).Equals("00"))  {
+           sDate = "Woche "+sCallOffDate.Substring(4,2)+"/"+sCallOffDate.Substring(0,2);            
+        } else if(sCallOffDate.Substring(4,2).Equals("00"))  {
+           sDate = "Monat "+sCallOffDate.Substring(2,2)+"/"+sCallOffDate.Substring(0,2);            
         } else {
-           sDate = "Woche "+dt.Substring(2,2)+"/"+dt.Substring(0,2)+" bis "+dt.Substring(4,2)+"/"+dt.Substring(0,2);            
+           sDate = "Woche "+sCallOffDate.Substring(2,2)+"/"+sCallOffDate.Substring(0,2)+" bis "+sCallOffDate.Substring(4,2)+"/"+sCallOffDate.Substring(0,2);            
         }
       }
       return "<TR><TD>"+sDate+"</TD><TD>"+qty+"</TD><TD>"+Tools.getHtml(stockUnit)+"</TD></TR>";

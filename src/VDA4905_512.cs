@@ -26,15 +26,15 @@ namespace VDA4905_2HTML
 
 		public string sOrderNumber;
 
-		public string sDocGate;
+		public string sUnloadingPoint;
 
 		public string sCustomerClerk;
 
-		public string sQuantityOfMeasure;
+		public string sUnitOfMeasure;
 
-		public string sDeliveryFrequence;
+		public string sDeliveryFrequency;
 
-		public string sManufactureingRelease;
+		public string sManufacturingRelease;
 
 		public string sMaterialRelease;
 
@@ -45,8 +45,8 @@ namespace VDA4905_2HTML
 		public string sStockLocations;
 
 		/// <summary>
-		/// Record 512 opens a schedule. Records 513 to 518 point back to it through their iId512 or
-		/// i512Id value. The line must be at least 123 characters long.
+		/// Record 512 opens a schedule. Records 513 to 518 point back to it through their iId512
+		/// value. The line must be at least 123 characters long.
 		/// </summary>
 		public VDA4905_512(string sData, int iId)
 		{
@@ -71,11 +71,11 @@ namespace VDA4905_2HTML
 			sPartnumberCustomer = sData.Substring(38, 22);
 			sPartnumberSupplier = sData.Substring(60, 22);
 			sOrderNumber = sData.Substring(82, 12).Trim();
-			sDocGate = sData.Substring(94, 5).Trim();
+			sUnloadingPoint = sData.Substring(94, 5).Trim();
 			sCustomerClerk = sData.Substring(99, 4).Trim();
-			sQuantityOfMeasure = sData.Substring(103, 2).Trim();
-			sDeliveryFrequence = sData.Substring(105, 1).Trim();
-			sManufactureingRelease = sData.Substring(106, 1).Trim();
+			sUnitOfMeasure = sData.Substring(103, 2).Trim();
+			sDeliveryFrequency = sData.Substring(105, 1).Trim();
+			sManufacturingRelease = sData.Substring(106, 1).Trim();
 			sMaterialRelease = sData.Substring(107, 1).Trim();
 			sRequirementCode = sData.Substring(108, 1).Trim();
 			sAccountKey = sData.Substring(109, 7).Trim();

@@ -4,7 +4,7 @@ namespace VDA4905_2HTML
 	{
 		public int iId;
 
-		public int i512Id;
+		public int iId512;
 
 		public int iElement;
 
@@ -12,7 +12,7 @@ namespace VDA4905_2HTML
 
 		public string sPackageTypeCustomer;
 
-		public string sPackagetypeSupplier;
+		public string sPackageTypeSupplier;
 
 		public int iFillQty;
 
@@ -20,14 +20,14 @@ namespace VDA4905_2HTML
 		/// Record 517 holds packaging data. The fill quantity is 7 characters wide and ends at
 		/// offset 56.
 		/// </summary>
-		public VDA4905_517(string sData, int iId, int i512Id)
+		public VDA4905_517(string sData, int iId, int iId512)
 		{
 			this.iId = iId;
-			this.i512Id = i512Id;
+			this.iId512 = iId512;
 			iElement = Tools.toInt(sData.Substring(0, 3));
 			iVersion = Tools.toInt(sData.Substring(3, 2));
 			sPackageTypeCustomer = sData.Substring(5, 22).Trim();
-			sPackagetypeSupplier = sData.Substring(27, 22).Trim();
+			sPackageTypeSupplier = sData.Substring(27, 22).Trim();
 			iFillQty = Tools.toInt(sData.Substring(49, 7).Trim());
 		}
 	}

@@ -4,7 +4,7 @@ namespace VDA4905_2HTML
 	{
 		public int iId;
 
-		public int i512Id;
+		public int iId512;
 
 		public int iElement;
 
@@ -19,10 +19,10 @@ namespace VDA4905_2HTML
 		/// <summary>
 		/// Record 518 holds three 40-character free-text lines, starting at offsets 5, 45 and 85.
 		/// </summary>
-		public VDA4905_518(string sData, int iId, int i512Id)
+		public VDA4905_518(string sData, int iId, int iId512)
 		{
 			this.iId = iId;
-			this.i512Id = i512Id;
+			this.iId512 = iId512;
 			iElement = Tools.toInt(sData.Substring(0, 3));
 			iVersion = Tools.toInt(sData.Substring(3, 2));
 			sTxt1 = sData.Substring(5, 40).Trim();
